@@ -1,0 +1,9 @@
+public enum MyAdNetworkEnum
+{
+	Admob,
+	Inmobi,
+	Flurry,
+	AppLovin,
+	Tapjoy,
+	None
+}
