@@ -189,7 +189,10 @@ public static class HostScene
 			Console.WriteLine("error: " + e.Message);
 		}
 		foreach (GameObject screen in Player.AllObjects().Where(o => o.activeInHierarchy && o.transform.parent != null && o.transform.parent.name == "Camera").ToList())
+		{
+			Console.WriteLine("[" + screen.name + "]");
 			PrintLabels(screen);
+		}
 	}
 
 	private static void Click(string name)

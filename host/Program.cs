@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 
 /// <summary>
 /// Stands in for the Unity player: builds the game's scene, starts it, then runs one command a line
@@ -12,7 +13,7 @@ public static class Program
 		HostScene.Build(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "data"));
 		HostScene.Execute("help");
 		string line;
-		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+		while (!Application.quitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
 		{
 			Console.WriteLine("> " + line);
 			HostScene.Execute(line);
