@@ -79,7 +79,7 @@ public class MovementControllerTests : TestScene
 
 		GameObject left = new GameObject("Left");
 		left.transform.position = Mover.position + new Vector3(-5, 0, 0);
-		Run("set Mover objLookAtTarget Left", "set Mover bLookAtTarget true", "step 300");
+		Run("set Mover bMoveToDirection false", "set Mover objLookAtTarget Left", "set Mover bLookAtTarget true", "step 300");
 		Assert.InRange(Mover.rotation.eulerAngles.z, 265f, 275f);
 	}
 }
