@@ -17,8 +17,11 @@ namespace UnityEngine
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
 
+		/// <summary>Unloads the scene: its active objects get OnDisable, as when Unity unloads one.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject root in roots.ToList())
+				root.SetActive(false);
 			roots.Clear();
 			pendingStarts.Clear();
 		}

@@ -47,12 +47,15 @@ public abstract class TestScene : IDisposable
 		Directory.Delete(folder, true);
 	}
 
-	/// <summary>Starts the host's scene on this test's folder, with the daily dialog closed.</summary>
-	protected void Start(bool closeDailyDialog = true)
+	/// <summary>Starts the host's scene on this test's folder, with the daily dialog closed; answers what the start printed.</summary>
+	protected string Start(bool closeDailyDialog = true)
 	{
+		output.GetStringBuilder().Clear();
 		HostScene.Build(folder);
+		string started = output.ToString();
 		if (closeDailyDialog)
 			Run("click CloseButton");
+		return started;
 	}
 
 	/// <summary>Runs host commands; answers what they printed.</summary>
