@@ -180,7 +180,7 @@ public static class HostScene
 				return;
 			default:
 				Console.WriteLine("commands: click NAME | call NAME METHOD [ARG...] | set NAME FIELD VALUE | step N | show NAME | quit");
-				return;
+				break;
 			}
 			Player.Frame();
 		}

@@ -66,7 +66,6 @@ namespace UnityEngine
 		internal GameObject owner;
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
-		public string name { get { return owner.name; } set { owner.name = value; } }
 		public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
 	}
 
