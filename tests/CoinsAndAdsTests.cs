@@ -132,7 +132,7 @@ public class CoinsAndAdsTests : TestScene
 	}
 
 	[Fact]
-	public void WebAnswer_ChoosesTheBannerAndInterstitialNetworks()
+	public async Task WebAnswer_ChoosesTheBannerAndInterstitialNetworks()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
@@ -153,7 +153,7 @@ public class CoinsAndAdsTests : TestScene
 		WWW.redirectUrl = url;
 
 		string started = Start();
-		serve.Wait();
+		await serve;
 		server.Stop();
 
 		Assert.Contains("platform=1", form);
