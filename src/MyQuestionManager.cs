@@ -94,7 +94,7 @@ public class MyQuestionManager : MonoBehaviour
 		int option = Array.IndexOf(optionButtons, receivedGO);
 		if (optionLabels[option].text == answerInString)
 		{
-			GameObject.Find("GameManager").GetComponent<MyScreensLoader>().OpenSpecificScreen(MyScreensEnum.EndLevelDialogBox);
+			ScreensLoader.OpenSpecificScreen(MyScreensEnum.EndLevelDialogBox);
 		}
 		else
 		{
@@ -114,7 +114,7 @@ public class MyQuestionManager : MonoBehaviour
 		int coins = MyPlayerPrefsManager.loadCoin();
 		if (coins < MyGameConstants.SOLVE_QUESTION_HINT_PRICE)
 		{
-			GameObject.Find("GameManager").GetComponent<MyScreensLoader>().OpenToastMessage(string.Format(Localization.Get("NotEnoughCoins"), MyGameConstants.SOLVE_QUESTION_HINT_PRICE));
+			ScreensLoader.OpenToastMessage(string.Format(Localization.Get("NotEnoughCoins"), MyGameConstants.SOLVE_QUESTION_HINT_PRICE));
 			return;
 		}
 		MyPlayerPrefsManager.saveCoin(coins - MyGameConstants.SOLVE_QUESTION_HINT_PRICE);

@@ -21,24 +21,9 @@ namespace Prime31
 
 	public static class GoogleIABManager
 	{
-		public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
-		public static event Action<GooglePurchase> purchaseSucceededEvent;
-		public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
-
-		internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
-		{
-			queryInventorySucceededEvent?.Invoke(purchases, skus);
-		}
-
-		internal static void RaisePurchaseSucceeded(GooglePurchase purchase)
-		{
-			purchaseSucceededEvent?.Invoke(purchase);
-		}
-
-		internal static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase)
-		{
-			consumePurchaseSucceededEvent?.Invoke(purchase);
-		}
+		public static Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+		public static Action<GooglePurchase> purchaseSucceededEvent;
+		public static Action<GooglePurchase> consumePurchaseSucceededEvent;
 	}
 
 	public static class GoogleIAB
@@ -57,7 +42,7 @@ namespace Prime31
 		{
 			List<GooglePurchase> purchases = owned.Select(id => new GooglePurchase { productId = id }).ToList();
 			List<GoogleSkuInfo> available = skus.Where(products.ContainsKey).Select(id => new GoogleSkuInfo { productId = id, price = products[id] }).ToList();
-			GoogleIABManager.RaiseQueryInventorySucceeded(purchases, available);
+			GoogleIABManager.queryInventorySucceededEvent?.Invoke(purchases, available);
 		}
 
 		public static void purchaseProduct(string sku)
@@ -68,13 +53,13 @@ namespace Prime31
 				return;
 			}
 			owned.Add(sku);
-			GoogleIABManager.RaisePurchaseSucceeded(new GooglePurchase { productId = sku });
+			GoogleIABManager.purchaseSucceededEvent?.Invoke(new GooglePurchase { productId = sku });
 		}
 
 		public static void consumeProduct(string sku)
 		{
 			if (owned.Remove(sku))
-				GoogleIABManager.RaiseConsumePurchaseSucceeded(new GooglePurchase { productId = sku });
+				GoogleIABManager.consumePurchaseSucceededEvent?.Invoke(new GooglePurchase { productId = sku });
 		}
 	}
 }
