@@ -175,11 +175,14 @@ public static class HostScene
 				for (int i = 0; i < int.Parse(words[1]); i++)
 					Player.FixedStep();
 				break;
+			case "pause":
+				Player.Pause();
+				break;
 			case "show":
 				Show(string.Join(" ", words.Skip(1)));
 				return;
 			default:
-				Console.WriteLine("commands: click NAME | call NAME METHOD [ARG...] | set NAME FIELD VALUE | step N | show NAME | quit");
+				Console.WriteLine("commands: click NAME | call NAME METHOD [ARG...] | set NAME FIELD VALUE | step N | pause | show NAME | quit");
 				break;
 			}
 			Player.Frame();

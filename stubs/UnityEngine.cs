@@ -59,6 +59,19 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
 					mb.Invoke("FixedUpdate");
 		}
+
+		/// <summary>The app leaves the foreground and comes back: OnApplicationPause(true), then (false), to each active behaviour.</summary>
+		public static void Pause()
+		{
+			foreach (bool pause in new[] { true, false })
+				foreach (GameObject go in AllObjects().Where(o => o.activeInHierarchy).ToList())
+					foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
+					{
+						MethodInfo m = mb.GetType().GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(bool) }, null);
+						if (m != null)
+							m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, new object[] { pause }, null);
+					}
+		}
 	}
 
 	public class Component

@@ -45,6 +45,20 @@ public class MenuScreensTests : TestScene
 	}
 
 	[Fact]
+	public void StageScreen_RefreshesItsCoins_WhenTheAppComesBackFromTheBackground()
+	{
+		Start();
+		Run("click Category2Button");
+		MyPlayerPrefsManager.saveCoin(80);
+		Assert.Equal("30", Label("ChooseStageScreen/CoinLabel"));
+
+		Run("pause");
+
+		Assert.Equal("80", Label("ChooseStageScreen/CoinLabel"));
+		Assert.Equal(2, HostScene.FindAny("ChooseStageScreen/Scrollview/Grid").transform.childCount);
+	}
+
+	[Fact]
 	public void LevelScreen_ListsTheStagesLevels_MarksSolvedOnes_AndStoresTheChosenLevel()
 	{
 		Start();
