@@ -66,10 +66,10 @@ public class MovementController : MonoBehaviour
 	
 	public void SetDirection(Vector3 vecTarget)
 	{
-		// Only a vector of exact length 1 counts as a direction. Anything else is taken as a world
-		// position and turned into the unit direction from this object; from the origin, (3,4,0)
-		// gives (0.6,0.8,0).
-		if(1 == vecTarget.magnitude)
+		// A vector of length 1, to within float rounding, counts as a direction. Anything else is taken
+		// as a world position and turned into the unit direction from this object; from the origin,
+		// (3,4,0) gives (0.6,0.8,0).
+		if(Mathf.Approximately(1, vecTarget.magnitude))
 		{
 			vecDirection			= vecTarget;
 		}
@@ -213,7 +213,7 @@ public class MovementController : MonoBehaviour
 
 		// The amount is applied once per physics step without a deltaTime factor, so speeds are in
 		// units per step.
-		this.gameObject.transform.Translate(vecMoveAmount);
+		this.gameObject.transform.Translate(vecMoveAmount, Space.World);
 	}
 	
 	void MoveToDirection(Vector2 vecDirection)
@@ -242,7 +242,7 @@ public class MovementController : MonoBehaviour
 			vecMoveAmount.y = 0.0f;
 		}
 		
-		this.gameObject.transform.Translate(vecMoveAmount);
+		this.gameObject.transform.Translate(vecMoveAmount, Space.World);
 	}
 
 	void RotateObject(Vector3 vecMoveAmount)

@@ -116,7 +116,7 @@ public class MyAdNetworkSelectManager : MonoBehaviour {
 			SelectedAdNetworkForBanner = MyAdNetworkEnum.Admob;
 			SelectedAdNetworkForInterstitial = MyAdNetworkEnum.Inmobi;
 		} else {
-			string[] temp = webData.text.ToLower().Split('|');
+			string[] temp = (webData.text.ToLower() + "|").Split('|');
 			
 			if(string.Equals(temp[0], "admob")){
 				SelectedAdNetworkForBanner = MyAdNetworkEnum.Admob;

@@ -9,6 +9,9 @@ public class MyAdmobManager : MonoBehaviour {
 
 	public void ShowBanner(MyBannerSizeEnum bannerSize){
 		string myBannerAdmobId = "YOUR_ADMOB_BANNER_UNIT_ID";
+		if (bannerView != null) {
+			bannerView.Destroy ();
+		}
 		switch (bannerSize) {
 		case MyBannerSizeEnum.Banner_320x50:
 			bannerView = new BannerView (myBannerAdmobId, AdSize.Banner, AdPosition.Bottom);
@@ -21,7 +24,7 @@ public class MyAdmobManager : MonoBehaviour {
 			break;
 		}
 
-		// Each call creates a new view and attaches handlers to it.
+		// Each call destroys the previous view, creates a new one and attaches handlers to it.
 		bannerView.OnAdLoaded += HandleBannerLoaded;
 		bannerView.OnAdFailedToLoad += HandleBannerFailedToLoad;
 		bannerView.LoadAd (createAdRequest ());

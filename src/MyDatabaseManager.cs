@@ -22,6 +22,7 @@ public class MyDatabaseManager
         if (dbCommand != null)
         {
             dbCommand.Cancel();
+            dbCommand.Dispose();
         }
         dbCommand = null;
 
@@ -40,6 +41,14 @@ public class MyDatabaseManager
 
     public SqliteDataReader ExecuteQuery(string sqlQuery)
     {	//Information: The database command class takes an SQL expression and allows it to be applied to the an open database. 
+        if (reader != null)
+        {
+            reader.Close();
+        }
+        if (dbCommand != null)
+        {
+            dbCommand.Dispose();
+        }
         dbCommand = dbConnection.CreateCommand();
         //Information: Set the SQL string to that passed into this function. 
         dbCommand.CommandText = sqlQuery;

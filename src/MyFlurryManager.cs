@@ -138,16 +138,19 @@ public class MyFlurryManager : MonoBehaviour {
 		} else if (adSpace.Equals ("Guess the Number Quiz - Video")) {
 			// No visible flag for video, so each receive event displays it again.
 			FlurryAds.displayAd ("Guess the Number Quiz - Video", FlurryAdPlacement.FullScreen, 1000L);
-
-			// Coins are given as soon as the video is displayed, not when onVideoCompletedEvent
-			// arrives.
-			VideoAdManager.giveCoinsForPlayingVideo ();
 		}
 	}
 
+	/// <summary>
+	/// Coins are given only when the video space's video plays to its end.
+	/// </summary>
 	void onVideoCompletedEvent (string adSpace) {
 		FlurryAds.removeAd (adSpace);
 		Debug.Log ("My Flurry onVideoCompletedEvent: " + adSpace);
+
+		if (adSpace.Equals ("Guess the Number Quiz - Video")) {
+			VideoAdManager.giveCoinsForPlayingVideo ();
+		}
 	}
 
 	void onAdClosedEvent (string adSpace) {

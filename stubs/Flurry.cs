@@ -1,6 +1,7 @@
 // Stand-in for Prime31's Flurry plug-in (analytics and an ad service that cannot be had here): a
 // fetch raises spaceDidReceiveAdEvent when FlurryAds.HasAd is on and spaceDidFailToReceiveAdEvent
-// otherwise; displayed ads print. Not the plug-in's code.
+// otherwise; displayed ads print, and a full-screen one raises onVideoCompletedEvent unless
+// FlurryAds.PlaysToEnd is off. Not the plug-in's code.
 using System;
 using UnityEngine;
 
@@ -24,6 +25,9 @@ namespace Prime31
 		/// <summary>Whether the network has an ad to give; a test turns it off.</summary>
 		public static bool HasAd = true;
 
+		/// <summary>Whether a displayed full-screen ad is watched to its end; a test turns it off to skip it.</summary>
+		public static bool PlaysToEnd = true;
+
 		public static void enableAds(bool enableTestAds)
 		{
 		}
@@ -39,6 +43,8 @@ namespace Prime31
 		public static void displayAd(string adSpace, FlurryAdPlacement placement, long timeout)
 		{
 			Debug.Log("Flurry ad shown: " + adSpace);
+			if (placement == FlurryAdPlacement.FullScreen && PlaysToEnd)
+				FlurryAndroidManager.onVideoCompletedEvent?.Invoke(adSpace);
 		}
 
 		public static void removeAd(string adSpace)

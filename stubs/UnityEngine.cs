@@ -344,10 +344,10 @@ namespace UnityEngine
 			set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
 		}
 
-		/// <summary>Moves in this object's own space, as Unity's Translate does by default.</summary>
-		public void Translate(Vector3 translation)
+		/// <summary>Moves in this object's own space, or in world space with Space.World.</summary>
+		public void Translate(Vector3 translation, Space relativeTo)
 		{
-			position = position + rotation * translation;
+			position = position + (relativeTo == Space.World ? translation : rotation * translation);
 		}
 	}
 
@@ -477,11 +477,23 @@ namespace UnityEngine
 		}
 	}
 
+	public enum Space
+	{
+		World,
+		Self
+	}
+
 	public static class Mathf
 	{
 		public static float Sign(float f)
 		{
 			return f >= 0f ? 1f : -1f;
+		}
+
+		/// <summary>Whether two floats differ by no more than rounding: a millionth of the larger.</summary>
+		public static bool Approximately(float a, float b)
+		{
+			return Math.Abs(a - b) <= 1e-6f * Math.Max(Math.Abs(a), Math.Abs(b));
 		}
 	}
 

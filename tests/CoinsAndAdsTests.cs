@@ -80,6 +80,9 @@ public class CoinsAndAdsTests : TestScene
 		AppLovin.HasAd = false;
 		Assert.Contains("Flurry ad shown", Run("click AdColonyButton"));
 		Assert.Equal(90, Coins);
+		FlurryAds.PlaysToEnd = false;
+		Assert.Contains("Flurry ad shown", Run("click AdColonyButton"));
+		Assert.Equal(90, Coins);
 
 		FlurryAds.HasAd = false;
 		Run("click AdColonyButton");

@@ -48,6 +48,11 @@ public class MovementControllerTests : TestScene
 
 		Run("call Mover SetDirection 1 0 0", "step 1");
 		Assert.Equal(new Vector3(2.2f, 1.6f, 0), Mover.position);
+
+		// A unit direction as typed to six places is a float rounding away from length 1.
+		Run("call Mover SetDirection 0.707107 0.707107 0", "step 1");
+		Assert.Equal(2.907f, Mover.position.x, 3);
+		Assert.Equal(2.307f, Mover.position.y, 3);
 	}
 
 	[Fact]
@@ -76,10 +81,18 @@ public class MovementControllerTests : TestScene
 		Assert.Equal(1.63f, Mover.rotation.eulerAngles.z, 2);
 		Run("step 200");
 		Assert.InRange(Mover.rotation.eulerAngles.z, 80f, 90.01f);
+		// Turning does not bend the path: it still runs along world x.
+		Assert.Equal(0f, Mover.position.y, 3);
 
 		GameObject left = new GameObject("Left");
 		left.transform.position = Mover.position + new Vector3(-5, 0, 0);
 		Run("set Mover bMoveToDirection false", "set Mover objLookAtTarget Left", "set Mover bLookAtTarget true", "step 300");
 		Assert.InRange(Mover.rotation.eulerAngles.z, 265f, 275f);
+
+		Vector3 below = Mover.position + new Vector3(0, -6, 0);
+		Mover.gameObject.GetComponent<MovementController>().SetTarget(below);
+		string output = Run("set Mover fAccelation 0", "set Mover fMaxSpeed 0.5", "set Mover bMoveToTarget true", "step 20");
+		Assert.Equal(1, Arrivals(output));
+		Assert.True(Vector3.Distance(below, Mover.position) <= 1f);
 	}
 }

@@ -23,7 +23,7 @@ public abstract class TestScene : IDisposable
 
 	protected TestScene()
 	{
-		AdRequest.HasAd = AdColony.HasAd = AppLovin.HasAd = FlurryAds.HasAd = TapjoyService.HasAd = InMobiAds.HasAd = true;
+		AdRequest.HasAd = AdColony.HasAd = AppLovin.HasAd = FlurryAds.HasAd = TapjoyService.HasAd = InMobiAds.HasAd = FlurryAds.PlaysToEnd = true;
 		TapjoyService.currencyBalance = 0;
 		GoogleIAB.products.Clear();
 		GoogleIAB.paidByTest.Clear();
